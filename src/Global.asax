@@ -1,0 +1,1 @@
+<%@ Application Inherits="MIDashboard.MvcApplication" Language="C#" %>
