@@ -10,7 +10,7 @@ namespace MIDashboard.Controllers
 {
 	public class HomeController : Controller
 	{
-        private string Baseurl = "http://buildserver.example/";
+        private string Baseurl = System.Configuration.ConfigurationManager.AppSettings["Baseurl"];
 		public ActionResult Index()
 		{
 			return View();

@@ -13,7 +13,7 @@ namespace MIDashboard.Controllers
     public class PipelineDashboardController : Controller
     {
         private PipelineProjectsWrapper PrjWrap = new PipelineProjectsWrapper();
-        private string Baseurl = "http://buildserver.example";
+        private string Baseurl = System.Configuration.ConfigurationManager.AppSettings["Baseurl"];
         public ActionResult Index()
         {
 
