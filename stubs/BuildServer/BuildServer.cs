@@ -56,7 +56,7 @@ namespace MIDashboard.Stubs
             {
                 JToken project = Project(path.Substring(ProjectsPath.Length + 1).Replace("id:", ""));
                 if (project == null) return null;
-                var subs = Data["projects"].Where(p => (string)p["parent"] == (string)project["id"]).Select(Summary).ToList();
+                var subs = Children((string)project["id"]).Select(Summary).ToList();
                 var types = Data["buildTypes"].Where(b => (string)b["project"] == (string)project["id"]).Select(b => new { id = (string)b["id"] }).ToList();
                 return new { id = (string)project["id"], name = (string)project["name"], href = ProjectsPath + "/id:" + project["id"],
                     projects = new { count = subs.Count, project = subs.Count > 0 ? subs : null },
@@ -92,11 +92,16 @@ namespace MIDashboard.Stubs
             return new { id = (string)project["id"], name = (string)project["name"], href = ProjectsPath + "/id:" + project["id"] };
         }
 
+        private IEnumerable<JToken> Children(string id)
+        {
+            return Data["projects"].Where(p => (string)p["parent"] == id);
+        }
+
         // The project and every project below it.
         private List<string> Below(string id)
         {
             var ids = new List<string> { id };
-            foreach (JToken sub in Data["projects"].Where(p => (string)p["parent"] == id)) ids.AddRange(Below((string)sub["id"]));
+            foreach (JToken sub in Children(id)) ids.AddRange(Below((string)sub["id"]));
             return ids;
         }
 
