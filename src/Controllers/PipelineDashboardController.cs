@@ -102,8 +102,6 @@ namespace MIDashboard.Controllers
         }
         private async Task<string> CallRestAPIAsync(string ApiUrl)
         {
-            // Stays empty when the status is not a success; deserializing an empty string gives
-            // null, so callers then fail on member access.
             string RestResponse = "";
             // A new handler and client per call, so each request opens its own connection.
             HttpClientHandler clientHandler = new HttpClientHandler();
@@ -119,6 +117,8 @@ namespace MIDashboard.Controllers
 
                 //Sending request to the REST service using HttpClient  
                 HttpResponseMessage Res = await client.GetAsync(ApiUrl);
+                //Throws an HttpRequestException with the status code when the response is not a success
+                Res.EnsureSuccessStatusCode();
 
                 //Checking the response is successful or not which is sent using HttpClient  
                 if (Res.IsSuccessStatusCode)

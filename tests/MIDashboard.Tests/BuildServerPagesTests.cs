@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Web.Mvc;
@@ -72,7 +73,7 @@ namespace MIDashboard.Tests
             }
             var controller = new PipelineDashboardController();
             typeof(PipelineDashboardController).GetField("Baseurl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, baseurl);
-            await Assert.ThrowsAnyAsync<Exception>(() => controller.PipelineStatus());
+            await Assert.ThrowsAsync<HttpRequestException>(() => controller.PipelineStatus());
         }
     }
 }
