@@ -117,15 +117,12 @@ namespace MIDashboard.Controllers
 
                 //Sending request to the REST service using HttpClient  
                 HttpResponseMessage Res = await client.GetAsync(ApiUrl);
-                //Throws an HttpRequestException with the status code when the response is not a success
-                Res.EnsureSuccessStatusCode();
 
                 //Checking the response is successful or not which is sent using HttpClient  
-                if (Res.IsSuccessStatusCode)
-                {
-                    //Storing the response details recieved from web api   
-                    RestResponse = Res.Content.ReadAsStringAsync().Result;
-                }
+                Res.EnsureSuccessStatusCode();
+
+                //Storing the response details recieved from web api   
+                RestResponse = Res.Content.ReadAsStringAsync().Result;
             }
             return RestResponse;
 
