@@ -53,11 +53,11 @@ namespace MIDashboard.Controllers
                 if (Res.IsSuccessStatusCode)
                 {
                     //Storing the response details recieved from web api   
-                    var EmpResponse = Res.Content.ReadAsStringAsync().Result;
+                    var JsonResponse = Res.Content.ReadAsStringAsync().Result;
 
                     // Left unset when the request fails, so the view must tolerate a missing
                     // message.
-                    ViewBag.Message = EmpResponse;
+                    ViewBag.Message = JsonResponse;
                 }
                 return View();
             }
@@ -87,10 +87,10 @@ namespace MIDashboard.Controllers
                 if (Res.IsSuccessStatusCode)
                 {
                     //Storing the response details recieved from web api   
-                    var EmpResponse = Res.Content.ReadAsStringAsync().Result;
+                    var JsonResponse = Res.Content.ReadAsStringAsync().Result;
 
                     //Deserializing the response recieved from web api into the project list  
-                    ProjectInfo = JsonConvert.DeserializeObject<Projects>(EmpResponse);
+                    ProjectInfo = JsonConvert.DeserializeObject<Projects>(JsonResponse);
                 }
                 //returning the project list to view  
                 return View(ProjectInfo);
