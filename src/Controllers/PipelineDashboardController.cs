@@ -33,8 +33,7 @@ namespace MIDashboard.Controllers
             {
                 PipelineDisplay DisplayObject = new PipelineDisplay();
                 JsonResponse = await CallRestAPIAsync(item.Href);
-                PipelineProjectsWrapper NewPrjWrap = new PipelineProjectsWrapper();
-                NewPrjWrap = JsonConvert.DeserializeObject<PipelineProjectsWrapper>(JsonResponse);
+                PipelineProjectsWrapper NewPrjWrap = JsonConvert.DeserializeObject<PipelineProjectsWrapper>(JsonResponse);
                 DisplayObject.Id = item.Id;
                 DisplayObject.Name = item.Name;
                 // Keyed by project id, then build type id, then status text; one entry per row at
@@ -49,16 +48,14 @@ namespace MIDashboard.Controllers
                     Dictionary<string, Dictionary<string, string>> LvlIn1Dict = new Dictionary<string, Dictionary<string, string>>();
                     foreach (ProjectDetail innerItem in NewPrjWrap.Projects.Project) {
                         JsonResponse = await CallRestAPIAsync(innerItem.Href);
-                        PipelineProjectsWrapper InnerPrjWrap = new PipelineProjectsWrapper();
-                        InnerPrjWrap = JsonConvert.DeserializeObject<PipelineProjectsWrapper>(JsonResponse);
+                        PipelineProjectsWrapper InnerPrjWrap = JsonConvert.DeserializeObject<PipelineProjectsWrapper>(JsonResponse);
                         if(InnerPrjWrap.Projects.Project != null)
                         {
                             Dictionary<string, Dictionary<string, string>> LvlIn2Dict = new Dictionary<string, Dictionary<string, string>>();
                             foreach (ProjectDetail innerItem1 in InnerPrjWrap.Projects.Project)
                             {
                                 JsonResponse = await CallRestAPIAsync(innerItem1.Href);
-                                PipelineProjectsWrapper BuildTypes = new PipelineProjectsWrapper();
-                                BuildTypes = JsonConvert.DeserializeObject<PipelineProjectsWrapper>(JsonResponse);
+                                PipelineProjectsWrapper BuildTypes = JsonConvert.DeserializeObject<PipelineProjectsWrapper>(JsonResponse);
                                 Dictionary<string, string> InnerBldDict = new Dictionary<string, string>();
                                 foreach (BuildTypeDetail InnerBldItem in BuildTypes.BuildTypes.BuildType)
                                 {
@@ -137,8 +134,7 @@ namespace MIDashboard.Controllers
             // Lists only problems still failing in this project or its sub-projects.
             string ApiUrl = "/app/rest/problemOccurrences?locator=affectedProject:" + Id + ",currentlyFailing:true";
             JsonResponse = await CallRestAPIAsync(ApiUrl);
-            ProblemWrapper ProblemWrapper = new ProblemWrapper();
-            ProblemWrapper = JsonConvert.DeserializeObject<ProblemWrapper>(JsonResponse);
+            ProblemWrapper ProblemWrapper = JsonConvert.DeserializeObject<ProblemWrapper>(JsonResponse);
             // Count of zero skips the loop, so a null ProblemOccurrence list is never enumerated.
             if (ProblemWrapper.Count != 0)
             {
@@ -146,8 +142,7 @@ namespace MIDashboard.Controllers
                 {
                     // Each problem needs a second request to learn which build type it belongs to.
                     JsonResponse = await CallRestAPIAsync(item.Href);
-                    ProblemDetailWrapper ProblemDetailWrapper = new ProblemDetailWrapper();
-                    ProblemDetailWrapper = JsonConvert.DeserializeObject<ProblemDetailWrapper>(JsonResponse);
+                    ProblemDetailWrapper ProblemDetailWrapper = JsonConvert.DeserializeObject<ProblemDetailWrapper>(JsonResponse);
                     // Problems for build types outside this level are ignored; a later problem for
                     // the same build type replaces an earlier one.
                     if (BldDict.ContainsKey(ProblemDetailWrapper.Build.BuildTypeId))
