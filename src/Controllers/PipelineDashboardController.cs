@@ -99,7 +99,7 @@ namespace MIDashboard.Controllers
         }
         private async Task<string> CallRestAPIAsync(string ApiUrl)
         {
-            string RestResponse = "";
+            string RestResponse;
             // A new handler and client per call, so each request opens its own connection.
             HttpClientHandler clientHandler = new HttpClientHandler();
             clientHandler.Credentials = new NetworkCredential("<username>", "<password>", "<domain>");
